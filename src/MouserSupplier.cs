@@ -32,11 +32,11 @@ namespace SDKSupplier
         }
 
         /// <summary>
-        /// The part number is inserted as given, with no URL encoding.
+        /// The part number is escaped for the URL, so a '#' or a space in it is kept.
         /// </summary>
         protected override string DoGetSearchUrl(string argPartNumber)
         {
-            return string.Format("http://mouser.com/Search/Refine.aspx?Keyword={0}", argPartNumber);
+            return string.Format("http://mouser.com/Search/Refine.aspx?Keyword={0}", System.Uri.EscapeDataString(argPartNumber));
         }
 
         protected override IOptionsPage GetOptionsPageImpl()

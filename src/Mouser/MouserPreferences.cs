@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using DXP;
-using Altium.SDK;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -115,8 +114,12 @@ namespace SDKSupplier.Mouser
             return "Mouser";
         }
 
+        /// <summary>
+        /// No caller passes a path: loading resets every value, so the getters give the defaults.
+        /// </summary>
         public override void Load(string path = null)
         {
+            this.LoadFromString(null);
         }
 
         /// <summary>
@@ -211,27 +214,26 @@ namespace SDKSupplier.Mouser
 
 
         /// <summary>
-        /// These lookups use the options field directly, so they work only after Options has been
-        /// read or assigned.
+        /// These lookups read Options, so the CSV is read on first use.
         /// </summary>
         public List<MouserLocale> GetLocales()
         {
             // Distinct depends on how MouserLocale defines equality.
-            return options.Select(o => o.Locale).Distinct().ToList();
+            return Options.Select(o => o.Locale).Distinct().ToList();
         }
 
         public List<MouserCurrency> GetCurrencysByLocale(MouserLocale mouserLocale)
         {
-            return options.Where(x => x.Locale.Equals(mouserLocale)).Select(o => o.Currency).Distinct().ToList();
+            return Options.Where(x => x.Locale.Equals(mouserLocale)).Select(o => o.Currency).Distinct().ToList();
         }
         public List<MouserCurrency> GetCurrencysByLocale(string localeCode)
         {
-            return options.Where(x => x.Locale.LocaleCode.Equals(localeCode)).Select(o => o.Currency).Distinct().ToList();
+            return Options.Where(x => x.Locale.LocaleCode.Equals(localeCode)).Select(o => o.Currency).Distinct().ToList();
         }
 
         public List<MouserLanguage> GetLanguagesByLocale(MouserLocale mouserLocale)
         {
-            return options.Where(x => x.Locale.Equals(mouserLocale)).Select(o => o.Language).Distinct().ToList();
+            return Options.Where(x => x.Locale.Equals(mouserLocale)).Select(o => o.Language).Distinct().ToList();
 
         }
     }

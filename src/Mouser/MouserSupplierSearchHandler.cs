@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using DXP = Altium.DesignSystem.DXPSystem;
-using SCH = Altium.DesignSystem.SchematicDocument;
 using SDK = SDKSupplier.MouserServiceProxy;
 
 namespace SDKSupplier.Mouser
