@@ -13,7 +13,7 @@ namespace Tests
         {
             MouserSupplier supplier = new MouserSupplier(MouserSupplier.SupplierName, new Client());
 
-            Assert.EndsWith("?Keyword=LT1086CM%23PBF%202", supplier.GetSearchUrl("LT1086CM#PBF 2"));
+            Assert.EndsWith("?Keyword=LT1086CM%23PBF%202%26A%2BB", supplier.GetSearchUrl("LT1086CM#PBF 2&A+B"));
         }
 
         [Fact]
