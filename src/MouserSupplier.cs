@@ -23,12 +23,12 @@ namespace SDKSupplier
         {
             this.client = client;
             preferences = new MouserPreferences(client);
-            ((SupplierPreferences.SupplierPreferences)preferences).Load((string) null);
+            preferences.Load(null);
         }
 
         protected override SupplierSearchHandler CreateSupplierSearchHandler()
         {
-          return (SupplierSearchHandler) new MouserSupplierSearchHandler(this.SourceName(), this.preferences);
+            return new MouserSupplierSearchHandler(this.SourceName(), this.preferences);
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace SDKSupplier
             }
             else
             {
-                this.preferences.Load((string)null);
+                this.preferences.Load(null);
             }
         }
     }

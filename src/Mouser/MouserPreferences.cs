@@ -34,7 +34,7 @@ namespace SDKSupplier.Mouser
         private string language;
 
         public MouserPreferences(IClient client)
-            : base(client, (string)null, (string)null)
+            : base(client, null, null)
         {
             this.client = client;
         }
