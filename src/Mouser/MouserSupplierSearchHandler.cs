@@ -188,8 +188,7 @@ namespace SDKSupplier.Mouser
             // Only the first three characters are kept, and null or empty falls back to "USD". A
             // non-empty value shorter than three characters makes Substring throw, and the calling
             // search reports that as an error.
-            string code = string.IsNullOrEmpty(preferences.Currency) ? "USD" : preferences.Currency.Substring(0, 3);
-            return code;
+            return string.IsNullOrEmpty(preferences.Currency) ? "USD" : preferences.Currency.Substring(0, 3);
         }
     }
 }
